@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class lightScript : MonoBehaviour {
+
+	private bool Impact;
+
+	public float Sqr;
+
+	void Start (){ 
+		Impact = true;
+		gameObject.GetComponent<Light> ().intensity = 7;
+		// Sqr is the starting intensity squared with its sign kept, so an intensity of 7 gives 49.
+		Sqr = gameObject.GetComponent<Light> ().intensity * gameObject.GetComponent<Light> ().intensity *
+              (gameObject.GetComponent<Light> ().intensity < 0 ? -1 : 1);
+	}
+
+	void Update () {
+
+		if (Impact)
+		{
+			gameObject.GetComponent<Light>().intensity -= 1 / Time.deltaTime * Sqr * 0.0001f;
+			
+			// The whole GameObject is destroyed, not just the light, once intensity reaches zero.
+			if(gameObject.GetComponent<Light>().intensity <= 0 ){
+				
+				Destroy (gameObject);
+			}
+			
+		}
+	}  
+}
