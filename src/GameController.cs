@@ -117,6 +117,7 @@ public class GameController : BaseController
 
 		gameMonitor.ReportLevelCompleted (crystals, time, fallCount, jumpCount);
 
+		StartCoroutine (DelayedScreenCapture (flagPosition, GameManager.level + 1, Mathf.FloorToInt (time), Mathf.FloorToInt (GameManager.levelData [GameManager.level].time), crystals));
 		StartCoroutine (ShowCompletionUI (2.5f));
 
 		BannerAdManager.ShowBannerAd ();
@@ -131,7 +132,7 @@ public class GameController : BaseController
 	{
 		fallCount++;
 
-		float time = GetTimeToCompletion ();
+		float time = GetElapsedTime ();
 		gameMonitor.ReportPlayerFall (position, time, rotation);
 	}
 

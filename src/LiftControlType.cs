@@ -1,0 +1,5 @@
+public enum LiftControlType
+{
+    BackAndForth,
+    Loop
+}

@@ -1,0 +1,5 @@
+public enum NavigationType
+{
+    Stack,
+    Window
+}

@@ -1,0 +1,12 @@
+namespace ObraNor
+{
+	public enum CustomAdSize
+	{
+		Banner,
+		Custom,
+		IABBanner,
+		Leaderboard,
+		MediumRectangle,
+		SmartBanner
+	}
+}

@@ -1,0 +1,5 @@
+public enum ShadowUpdateMode
+{
+    Once,
+    Continuous
+}

@@ -1,0 +1,5 @@
+public enum ZoneType
+{
+    Jump,
+    Boost
+}
