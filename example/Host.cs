@@ -18,7 +18,7 @@ public static class Host
         Scenes.Register();
         StoreStandIn.SetPrice(IAPManager.productIdPremiumBundle, 2.99m, "USD", "$2.99");
         Engine.Load(GameManager.SceneTitle);
-        Engine.Frame();
+        Engine.Run(2 * Engine.FrameTime);
     }
 
     static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
@@ -27,6 +27,17 @@ public static class Host
         GameObject.Find(name) ?? throw new ArgumentException("no active object named " + name);
 
     static GameObject Ball => Find("Player");
+
+    /// <summary>An object under a canvas whose raycaster is off (a dialog is open) or under a canvas group
+    /// that blocks raycasts takes no pointer input.</summary>
+    static GameObject Pointed(string name)
+    {
+        GameObject go = Find(name);
+        for (Transform t = go.transform; t != null; t = t.parent)
+            if (t.GetComponent<GraphicRaycaster>() is GraphicRaycaster r && !r.enabled || t.GetComponent<CanvasGroup>() is CanvasGroup g && !g.blocksRaycasts)
+                throw new ArgumentException(name + " takes no input now");
+        return go;
+    }
 
     /// <summary>Runs one command line; a line that cannot be run prints why, and the host goes on.</summary>
     public static void Execute(string line)
@@ -43,9 +54,9 @@ public static class Host
                 case "axis": Engine.SetAxis(a[1], Number(a[2])); break;
                 case "finger": Engine.SetTouch(new Vector2(Number(a[1]), Number(a[2]))); Engine.Frame(); break;
                 case "lift": Engine.LiftTouch(); Engine.Frame(); break;
-                case "click" when a.Length > 2: Find(a[1]).SendMessage(a[2]); Engine.Frame(); break;
+                case "click" when a.Length > 2: Pointed(a[1]).SendMessage(a[2]); Engine.Frame(); break;
                 case "click":
-                    IPointerClickHandler handler = Find(a[1]).GetComponent<IPointerClickHandler>() ?? throw new ArgumentException(a[1] + " takes no pointer click");
+                    IPointerClickHandler handler = Pointed(a[1]).GetComponent<IPointerClickHandler>() ?? throw new ArgumentException(a[1] + " takes no pointer click");
                     handler.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
                     Engine.Frame();
                     break;

@@ -77,6 +77,7 @@ public static class Scenes
         nm.windowNameLanding = landing;
         nm.dialogNameQuit = quit;
         nm.navigationElements = elements;
+        foreach (NavigationElement element in elements) element.transform.SetParent(nm.transform, false);
         return nm;
     }
 
@@ -205,7 +206,7 @@ public static class Scenes
         {
             WorldItem item = Add<WorldItem>("Item" + i.ToString("D2"), null, new Vector3(i * 2, 0, 0));
             item.gameObject.AddComponent<BoxCollider>();
-            item.label = Add<TextMesh>("Label", item.transform);
+            item.label = Add<TextMesh>("Label" + i.ToString("D2"), item.transform);
             item.glow = Make("Glow", item.transform);
             item.crystals = Enumerable.Range(1, 3).Select(c => Make("Crystal" + c, item.transform)).ToArray();
             return item;
