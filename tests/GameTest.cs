@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 // The engine stand-in's state is static, so the tests run one at a time.
@@ -20,9 +21,13 @@ public abstract class GameTest : IDisposable
         Screen.dpi = 0;
         Application.systemLanguage = SystemLanguage.English;
         Application.persistentDataPath = storage;
-        foreach (Type t in typeof(GameManager).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+        StoreStandIn.Reset();
+        foreach (Type t in typeof(GameManager).Assembly.GetTypes().Append(typeof(Vungle)).Where(t => !t.IsGenericTypeDefinition))
+        {
             foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 if (!f.IsInitOnly && !f.IsLiteral) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+            t.TypeInitializer?.Invoke(null, null);
+        }
     }
 
     /// <summary>Starts at the Title; a launched game goes on to the Menu.</summary>
