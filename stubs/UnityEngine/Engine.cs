@@ -20,7 +20,7 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<Object> destroyQueue = new List<Object>();
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
-        static readonly List<(string name, AsyncOperation op)> loads = new List<(string, AsyncOperation)>();
+        static readonly List<(string name, LoadSceneMode mode, AsyncOperation op)> loads = new List<(string, LoadSceneMode, AsyncOperation)>();
         static readonly Dictionary<(Type, string, int), MethodInfo> messages = new Dictionary<(Type, string, int), MethodInfo>();
         internal static int building;
         internal static string activeScene = "", buildingScene;
@@ -92,18 +92,16 @@ namespace UnityEngine
         internal static void LoadScene(string name, LoadSceneMode mode, AsyncOperation op)
         {
             if (!builders.ContainsKey(name)) throw new ArgumentException("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
-            if (mode == LoadSceneMode.Single) loads.RemoveAll(l => l.op == null);
-            loads.Add((mode == LoadSceneMode.Single ? name : "+" + name, op));
+            if (mode == LoadSceneMode.Single) loads.RemoveAll(l => l.mode == LoadSceneMode.Single);
+            loads.Add((name, mode, op));
         }
 
         static void LoadScenes()
         {
-            foreach (var (entry, op) in loads.ToList())
+            foreach (var (name, mode, op) in loads.ToList())
             {
                 loads.RemoveAt(0);
-                bool additive = entry.StartsWith("+");
-                string name = additive ? entry.Substring(1) : entry;
-                if (!additive)
+                if (mode == LoadSceneMode.Single)
                 {
                     foreach (GameObject go in objects.Where(o => o.transform.parent == null && !o.dontDestroy).ToList()) DestroyNow(go);
                     activeScene = name;
