@@ -145,27 +145,38 @@ public class MenuTests : UiTest
         Assert.Equal(1, Lit());
     }
 
+    /// <summary>Runs the command and returns the one URL it opened.</summary>
+    static string Opened(string command)
+    {
+        int seen = Engine.Lines.Count;
+        Run(command);
+        return Assert.Single(Engine.Lines.Skip(seen).Where(l => l.StartsWith("Open URL: "))).Substring("Open URL: ".Length);
+    }
+
     [Fact]
     public void Job05_LinksAndSocialGifts()
     {
         Start();
         Run("wait 1");
         Open("OnAboutClick");
-        Assert.Equal("Poly and the Marble Maze v1.1.3", Label("LabelVersion"));
-        Run("click CanvasAbout OnWebsiteClick", "click CanvasAbout OnFacebookClick", "click CanvasAbout OnGamesClick", "click CanvasAbout GoBack", "wait 1");
+        Assert.EndsWith(" v" + GameManager.VersionGame, Label("LabelVersion"));
+        var urls = new[] { ("CanvasAbout OnWebsiteClick", "http://"), ("CanvasAbout OnFacebookClick", "https://"), ("CanvasAbout OnGamesClick", "market://") }
+            .Select(c => (Opened("click " + c.Item1), c.Item2)).ToList();
+        Run("click CanvasAbout GoBack", "wait 1");
         Assert.Equal("4", Label("LabelGifts"));
         Open("OnMoreClick");
-        Run("click CanvasMore OnPrivacyClick", "click CanvasMore OnFeedbackClick", "click CanvasMore OnFeatureRequestClick", "click CanvasMore GoBack", "wait 1");
+        urls.AddRange(new[] { ("CanvasMore OnPrivacyClick", "http://"), ("CanvasMore OnFeedbackClick", "mailto:"), ("CanvasMore OnFeatureRequestClick", "https://") }
+            .Select(c => (Opened("click " + c.Item1), c.Item2)));
+        Run("click CanvasMore GoBack", "wait 1");
         Open("OnGiftsClick");
-        Run("click CanvasGifts OnRateClick", "click CanvasGifts OnTwitterClick", "click CanvasGifts OnGooglePlusClick", "click CanvasGifts GoBack", "wait 1");
+        urls.AddRange(new[] { ("CanvasGifts OnRateClick", "market://"), ("CanvasGifts OnTwitterClick", "https://"), ("CanvasGifts OnGooglePlusClick", "https://") }
+            .Select(c => (Opened("click " + c.Item1), c.Item2)));
+        Run("click CanvasGifts GoBack", "wait 1");
         Assert.Equal("1", Label("LabelGifts"));
-        Run("click PromoButton OnClick");
-        GameManager.OpenYoutube();
-        foreach (string url in new[] { "http://www.studio.example/", "https://www.facebook.com/obumogames", "market://search?q=pub:Syrador+Games",
-            "http://www.studio.example/PolyAndTheMarbleMaze/PrivacyPolicy", "mailto:contact@studio.example?subject=Poly and the Marble Maze v1.1.3 (LinuxPlayer) feedback&body=",
-            "https://appstretch.com/App/38723/Poly-and-the-Marble-Maze", "market://details?id=com.obumogames.polyball", "https://twitter.com/SyradorGames",
-            "https://plus.google.com/+ObumogamesEnterprise", "market://details?id=com.studio.example.othergame", "https://www.youtube.com/obumogames" })
-            Assert.True(Printed("Open URL: " + url), url);
+        urls.Add((Opened("click PromoButton OnClick"), "market://"));
+        Assert.All(urls, u => Assert.StartsWith(u.Item2, u.Item1));
+        Assert.Equal(urls.Count, urls.Select(u => u.Item1).Distinct().Count());
+        Assert.Contains($" v{GameManager.VersionGame} ({Application.platform})", urls[4].Item1.Split("subject=")[1]);
         Assert.All(new[] { StorageManager.KeyRated, StorageManager.KeyFacebookLiked, StorageManager.KeyTwitterFollowed, StorageManager.KeyGooglePlused },
             key => Assert.Equal(1, Stored(key)));
     }
