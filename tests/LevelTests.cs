@@ -157,21 +157,15 @@ public class LevelTests : GameTest
     [Fact]
     public void Job16_LanguageFollowsTheSystemWithEnglishFallback()
     {
-        string strings = Path.Combine(System.AppContext.BaseDirectory, "Data", "Localization", "pt-BR.txt");
-        File.WriteAllText(strings, "Shared.Level=Nivel\nShared.World=Mundo\n");
-        try
-        {
-            Application.systemLanguage = SystemLanguage.Portuguese;
-            Level();
-            Assert.Equal("Nivel 1", Text("LabelLevel"));
-            Run("load World1", "wait 1");
-            Assert.Equal("Mundo 01", Text("LabelWorld"));
-            Application.systemLanguage = SystemLanguage.French;
-            Run("load Title", "wait 1", "load Level1", "wait 1");
-            Assert.Equal("Level 1", Text("LabelLevel"));
-            Assert.False(Printed("Localization: no strings"));
-        }
-        finally { File.Delete(strings); }
+        Application.systemLanguage = SystemLanguage.German;
+        Level();
+        Assert.Equal("Stufe 1", Text("LabelLevel"));
+        Run("load World1", "wait 1");
+        Assert.Equal("Welt 01", Text("LabelWorld"));
+        Application.systemLanguage = SystemLanguage.Unknown;
+        Run("load Title", "wait 1", "load Level1", "wait 1");
+        Assert.Equal("Level 1", Text("LabelLevel"));
+        Assert.False(Printed("Localization: no strings"));
     }
 
     [Fact]

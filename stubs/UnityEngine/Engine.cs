@@ -435,7 +435,13 @@ namespace UnityEngine
     {
         public static int targetFrameRate { get; set; }
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        /// <summary>Unity reads the device's language; here the machine's UI language (LANG) stands for it.</summary>
+        public static SystemLanguage systemLanguage { get; set; } = System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName switch
+        {
+            "zh" => SystemLanguage.Chinese, "en" => SystemLanguage.English, "fr" => SystemLanguage.French, "de" => SystemLanguage.German,
+            "hu" => SystemLanguage.Hungarian, "it" => SystemLanguage.Italian, "pt" => SystemLanguage.Portuguese, "ru" => SystemLanguage.Russian,
+            "es" => SystemLanguage.Spanish, _ => SystemLanguage.Unknown
+        };
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static string persistentDataPath { get; set; } =
             Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GameData");
