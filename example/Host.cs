@@ -8,6 +8,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using UnityStandardAssets.ImageEffects;
 
 public static class Host
 {
@@ -30,14 +31,28 @@ public static class Host
 
     /// <summary>An object under a canvas whose raycaster is off (a dialog is open) or under a canvas group
     /// that blocks raycasts takes no pointer input.</summary>
-    static GameObject Pointed(string name)
+    static GameObject Pointed(GameObject go)
     {
-        GameObject go = Find(name);
         for (Transform t = go.transform; t != null; t = t.parent)
             if (t.GetComponent<GraphicRaycaster>() is GraphicRaycaster r && !r.enabled || t.GetComponent<CanvasGroup>() is CanvasGroup g && !g.blocksRaycasts)
-                throw new ArgumentException(name + " takes no input now");
+                throw new ArgumentException(go.name + " takes no input now");
         return go;
     }
+
+    /// <summary>The active button at or under the object that holds a listener of that name, if a
+    /// player could press it.</summary>
+    static Button Pressed(string name, string method)
+    {
+        Transform root = Find(name).transform;
+        Button button = Engine.Objects.Where(o => o.activeInHierarchy && Under(o.transform, root)).Select(o => o.GetComponent<Button>())
+            .FirstOrDefault(b => b != null && b.onClick.Listeners.Any(l => l.Method.Name == method))
+            ?? throw new ArgumentException("no active button at or under " + name + " runs " + method);
+        if (!button.interactable) throw new ArgumentException(button.name + " is disabled");
+        Pointed(button.gameObject);
+        return button;
+    }
+
+    static bool Under(Transform t, Transform root) => t != null && (t == root || Under(t.parent, root));
 
     /// <summary>Runs one command line; a line that cannot be run prints why, and the host goes on.</summary>
     public static void Execute(string line)
@@ -54,9 +69,9 @@ public static class Host
                 case "axis": Engine.SetAxis(a[1], Number(a[2])); break;
                 case "finger": Engine.SetTouch(new Vector2(Number(a[1]), Number(a[2]))); Engine.Frame(); break;
                 case "lift": Engine.LiftTouch(); Engine.Frame(); break;
-                case "click" when a.Length > 2: Pointed(a[1]).SendMessage(a[2]); Engine.Frame(); break;
+                case "click" when a.Length > 2: Pressed(a[1], a[2]).onClick.Invoke(); Engine.Frame(); break;
                 case "click":
-                    IPointerClickHandler handler = Pointed(a[1]).GetComponent<IPointerClickHandler>() ?? throw new ArgumentException(a[1] + " takes no pointer click");
+                    IPointerClickHandler handler = Pointed(Find(a[1])).GetComponent<IPointerClickHandler>() ?? throw new ArgumentException(a[1] + " takes no pointer click");
                     handler.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
                     Engine.Frame();
                     break;
@@ -86,12 +101,17 @@ public static class Host
     static Collider Collider(string name) =>
         Find(name).GetComponentInChildren<Collider>() is Collider c && c.enabled ? c : throw new ArgumentException(name + " has no enabled collider");
 
-    /// <summary>Prints the scene, the current window and dialog, every active text and each button's state.</summary>
+    /// <summary>Prints the scene, the current window and dialog, the main camera's enabled image effects,
+    /// every active text and each button's state.</summary>
     public static void Show()
     {
         Engine.Print("Scene: " + SceneManager.GetActiveScene().name);
         foreach (NavigationManager nm in UnityEngine.Object.FindObjectsOfType<NavigationManager>())
             Engine.Print("Window: " + nm.GetCurrentWindow()?.name + (nm.IsDialogOpen() ? ", dialog: " + nm.GetCurrentDialog().name : ""));
+        if (Camera.main is Camera camera)
+            foreach (Behaviour effect in new Behaviour[] { camera.GetComponent<ColorCorrectionCurves>(), camera.GetComponent<Kirnu.MarvelousBloom>(),
+                camera.GetComponent<Smaa.SMAA>(), camera.GetComponent<BlurBehind>(), camera.GetComponent<ScreenTextureBlend>() }.Where(e => e != null && e.enabled))
+                Engine.Print("Effect " + effect.GetType().Name);
         foreach (GameObject go in Engine.Objects.Where(o => o.activeInHierarchy))
         {
             string text = go.GetComponent<Text>()?.text ?? go.GetComponent<TextMesh>()?.text;

@@ -5,6 +5,7 @@ using System.Linq;
 using ObraNor;
 using Lean;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
@@ -53,7 +54,19 @@ public static class Scenes
         return label;
     }
 
-    static Button Btn(string name, Transform parent) => Add<Button>(name, parent);
+    /// <summary>A button whose onClick holds the listeners in order, as a scene's serialized onClick does.</summary>
+    static Button Btn(string name, Transform parent, params UnityAction[] listeners) =>
+        Listen(Make(name, parent, default, typeof(RectTransform)).AddComponent<Button>(), listeners);
+
+    /// <summary>A button on the canvas's panel: the canvas's click sound, then the handlers.</summary>
+    static Button Btn(string name, CanvasBase canvas, params UnityAction[] handlers) =>
+        Btn(name, Panel(canvas), handlers.Prepend(canvas.PlayClickSfx).ToArray());
+
+    static Button Listen(Button button, params UnityAction[] listeners)
+    {
+        foreach (UnityAction listener in listeners) button.onClick.AddListener(listener);
+        return button;
+    }
 
     static GameObject Prefab(string name)
     {
@@ -89,7 +102,9 @@ public static class Scenes
         Transform panel = Make("Panel", go.transform, default, typeof(RectTransform)).transform;
         if (blur) Make("PanelBlur", panel, default, typeof(RectTransform), typeof(Image));
         if (hidden) go.SetActive(false);
-        return go.AddComponent<T>();
+        T canvas = go.AddComponent<T>();
+        canvas.audioClick = Add<InAudioNode>("Click", go.transform);
+        return canvas;
     }
 
     static Transform Panel(Component canvas) => canvas.transform.GetChild(0);
@@ -135,35 +150,53 @@ public static class Scenes
         CanvasMenu canvasMenu = Canvas<CanvasMenu>();
         Transform p = Panel(canvasMenu);
         canvasMenu.menuController = menu;
-        canvasMenu.buttonPremium = Btn("ButtonPremium", p).gameObject;
-        canvasMenu.buttonGifts = Btn("ButtonGifts", p).gameObject;
+        canvasMenu.buttonPremium = Btn("ButtonPremium", canvasMenu, canvasMenu.OnPremiumClick).gameObject;
+        canvasMenu.buttonGifts = Btn("ButtonGifts", canvasMenu, canvasMenu.OnGiftsClick).gameObject;
         canvasMenu.buttonDeals = Btn("ButtonDeals", p).gameObject;
-        foreach (string b in new[] { "ButtonSettings", "ButtonAbout", "ButtonMore", "ButtonPlay", "ButtonQuit" }) Btn(b, p);
+        Btn("ButtonSettings", canvasMenu, canvasMenu.OnSettingsClick);
+        Btn("ButtonAbout", canvasMenu, canvasMenu.OnAboutClick);
+        Btn("ButtonMore", canvasMenu, canvasMenu.OnMoreClick);
+        Btn("ButtonPlay", canvasMenu, canvasMenu.OnActionClick);
+        Btn("ButtonQuit", canvasMenu, canvasMenu.OnQuitClick);
+        PromoButton promo = Add<PromoButton>("PromoButton", p);
+        promo.IdAndroid = "com.studio.example.othergame";
+        Listen(promo.gameObject.AddComponent<Button>(), canvasMenu.PlayClickSfx, promo.OnClick);
         canvasMenu.giftsIndicator = Make("GiftsIndicator", p);
         canvasMenu.labelGifts = Label("LabelGifts", canvasMenu.giftsIndicator.transform);
 
         CanvasPremium canvasPremium = Canvas<CanvasPremium>();
         canvasPremium.labelPrice = Label("LabelPrice", Panel(canvasPremium), "-");
         canvasPremium.buttonPremium = canvasMenu.buttonPremium;
-        Btn("ButtonBuy", Panel(canvasPremium));
+        Btn("ButtonBuy", canvasPremium, canvasPremium.OnBuyClick);
+        Btn("ButtonBack", canvasPremium, canvasPremium.GoBack);
 
         CanvasSettings canvasSettings = Canvas<CanvasSettings>();
         canvasSettings.menuController = menu;
-        ToggleButton Toggle(string name)
+        ToggleButton Toggle(string name, UnityAction handler)
         {
             ToggleButton toggle = Add<ToggleButton>(name, Panel(canvasSettings));
-            toggle.gameObject.AddComponent<Button>();
+            Listen(toggle.gameObject.AddComponent<Button>(), canvasSettings.PlayClickSfx, toggle.OnToggle, handler);
             toggle.levelImages = Enumerable.Range(1, 3).Select(i => Add<Image>(name + "Level" + i, toggle.transform)).ToArray();
             return toggle;
         }
-        canvasSettings.buttonMusic = Toggle("ButtonMusic");
-        canvasSettings.buttonSound = Toggle("ButtonSound");
-        canvasSettings.buttonGraphics = Toggle("ButtonGraphics");
+        canvasSettings.buttonMusic = Toggle("ButtonMusic", canvasSettings.OnMusicClick);
+        canvasSettings.buttonSound = Toggle("ButtonSound", canvasSettings.OnSoundClick);
+        canvasSettings.buttonGraphics = Toggle("ButtonGraphics", canvasSettings.OnGraphicsClick);
+        Btn("ButtonBack", canvasSettings, canvasSettings.GoBack);
 
         CanvasAbout canvasAbout = Canvas<CanvasAbout>();
         canvasAbout.labelVersion = Label("LabelVersion", Panel(canvasAbout));
+        Btn("ButtonWebsite", canvasAbout, canvasAbout.OnWebsiteClick);
+        Btn("ButtonFacebook", canvasAbout, canvasAbout.OnFacebookClick);
+        Btn("ButtonTwitter", canvasAbout, canvasAbout.OnTwitterClick);
+        Btn("ButtonGames", canvasAbout, canvasAbout.OnGamesClick);
+        Btn("ButtonBack", canvasAbout, canvasAbout.GoBack);
 
         CanvasMore canvasMore = Canvas<CanvasMore>();
+        Btn("ButtonPrivacy", canvasMore, canvasMore.OnPrivacyClick);
+        Btn("ButtonFeedback", canvasMore, canvasMore.OnFeedbackClick);
+        Btn("ButtonFeatureRequest", canvasMore, canvasMore.OnFeatureRequestClick);
+        Btn("ButtonBack", canvasMore, canvasMore.GoBack);
 
         CanvasGifts canvasGifts = Canvas<CanvasGifts>();
         canvasGifts.menuController = menu;
@@ -172,14 +205,20 @@ public static class Scenes
         canvasGifts.rewardFacebook = Make("RewardFacebook", p);
         canvasGifts.rewardTwitter = Make("RewardTwitter", p);
         canvasGifts.rewardGooglePlus = Make("RewardGooglePlus", p);
-        canvasGifts.buttonVideo = Btn("ButtonVideo", p).gameObject;
+        canvasGifts.buttonVideo = Btn("ButtonVideo", canvasGifts, canvasGifts.OnVideoClick).gameObject;
+        Btn("ButtonRate", canvasGifts, canvasGifts.OnRateClick);
+        Btn("ButtonFacebook", canvasGifts, canvasGifts.OnFacebookClick);
+        Btn("ButtonTwitter", canvasGifts, canvasGifts.OnTwitterClick);
+        Btn("ButtonGooglePlus", canvasGifts, canvasGifts.OnGooglePlusClick);
+        Btn("ButtonBack", canvasGifts, canvasGifts.GoBack);
 
         CanvasWorlds canvasWorlds = Canvas<CanvasWorlds>();
         p = Panel(canvasWorlds);
         canvasWorlds.menuController = menu;
-        canvasWorlds.buttonPrev = Btn("ButtonPrev", p);
-        canvasWorlds.buttonNext = Btn("ButtonNext", p);
-        canvasWorlds.buttonStart = Btn("ButtonStart", p);
+        canvasWorlds.buttonPrev = Btn("ButtonPrev", canvasWorlds, canvasWorlds.OnPrevClick);
+        canvasWorlds.buttonNext = Btn("ButtonNext", canvasWorlds, canvasWorlds.OnNextClick);
+        canvasWorlds.buttonStart = Btn("ButtonStart", canvasWorlds, canvasWorlds.OnStartClick);
+        Btn("ButtonBack", canvasWorlds, canvasWorlds.GoBack);
         canvasWorlds.labelWorld = Label("LabelWorld", p);
         canvasWorlds.labelCrystals = Label("LabelCrystals", p);
         canvasWorlds.imageWorld = Add<Image>("ImageWorld", p);
@@ -189,12 +228,13 @@ public static class Scenes
         canvasWorlds.worldSprites = Enumerable.Range(1, 3).Select(i => new Sprite { name = "World" + i }).ToArray();
 
         CanvasQuit canvasQuit = Canvas<CanvasQuit>();
+        Btn("ButtonYes", canvasQuit, canvasQuit.OnYesClick);
+        Btn("ButtonNo", canvasQuit, canvasQuit.GoBack);
         menu.navigationManager = Navigation(CanvasMenu.Tag, CanvasQuit.Tag,
             canvasMenu, canvasPremium, canvasSettings, canvasAbout, canvasMore, canvasGifts, canvasWorlds, canvasQuit);
 
         CanvasShared canvasShared = Canvas<CanvasShared>(hidden: false);
         canvasShared.labelCrystals = Label("LabelTotalCrystals", Panel(canvasShared));
-        Add<PromoButton>("PromoButton").IdAndroid = "com.studio.example.othergame";
     }
 
     static void World()
@@ -234,9 +274,10 @@ public static class Scenes
         canvas.labelLevel = Label("LabelLevel", p);
         canvas.labelWorld = Label("LabelWorld", p);
         canvas.labelCrystals = Label("LabelCrystals", p);
-        canvas.buttonPrev = Btn("ButtonPrev", p);
-        canvas.buttonNext = Btn("ButtonNext", p);
-        Btn("ButtonStart", p);
+        canvas.buttonPrev = Btn("ButtonPrev", canvas, canvas.OnPrevClick);
+        canvas.buttonNext = Btn("ButtonNext", canvas, canvas.OnNextClick);
+        Btn("ButtonStart", canvas, canvas.OnStartClick);
+        Btn("ButtonMenu", canvas, canvas.OnMenuClick);
         Navigation(canvas.name, null, canvas);
 
         CanvasShared canvasShared = Canvas<CanvasShared>(hidden: false);
@@ -306,6 +347,9 @@ public static class Scenes
         BallController ball = player.AddComponent<BallController>();
         ball.audioSourceSfx = player.AddComponent<AudioSource>();
         ball.audioSourceRoll = player.AddComponent<AudioSource>();
+        ball.audioSourceRoll.clip = new AudioClip { name = "Roll" };
+        foreach (var field in typeof(BallController).GetFields().Where(f => f.FieldType == typeof(AudioClip)))
+            field.SetValue(ball, new AudioClip { name = field.Name.Substring("audio".Length) });
         ball.prefabSparks = Prefab("Sparks");
         ball.prefabImpact = Prefab("Impact");
         ball.prefabCollision = Prefab("Collision");
@@ -339,27 +383,32 @@ public static class Scenes
         canvasGame.panelTutorial = Hidden("PanelTutorial", p);
         canvasGame.labelTutorialTitle = Label("LabelTutorialTitle", canvasGame.panelTutorial.transform);
         canvasGame.labelTutorialDescription = Label("LabelTutorialDescription", canvasGame.panelTutorial.transform);
-        canvasGame.buttonTutorial = Btn("ButtonTutorial", p).gameObject;
+        Btn("ButtonMinimize", canvasGame.panelTutorial.transform, canvasGame.PlayClickSfx, canvasGame.OnMinimizeClick);
+        canvasGame.buttonTutorial = Btn("ButtonTutorial", canvasGame, canvasGame.OnTutorialClick).gameObject;
         canvasGame.buttonTutorial.SetActive(false);
-        Btn("ButtonPause", p);
+        Btn("ButtonPause", canvasGame, canvasGame.OnPauseClick);
 
         CanvasPause canvasPause = Canvas<CanvasPause>(true);
-        foreach (string b in new[] { "ButtonResume", "ButtonRestart", "ButtonMenu" }) Btn(b, Panel(canvasPause));
+        Btn("ButtonResume", canvasPause, canvasPause.OnResumeClick);
+        Btn("ButtonRestart", canvasPause, canvasPause.OnRestartClick);
+        Btn("ButtonMenu", canvasPause, canvasPause.OnMenuClick);
 
         CanvasComplete canvasComplete = Canvas<CanvasComplete>(true);
         p = Panel(canvasComplete);
-        canvasComplete.buttonNext = Btn("ButtonNext", p);
-        canvasComplete.buttonVideo = Btn("ButtonVideo", p).gameObject;
-        canvasComplete.buttonShare = Btn("ButtonShare", p).gameObject;
-        foreach (string b in new[] { "ButtonRestart", "ButtonMenu" }) Btn(b, p);
+        canvasComplete.buttonNext = Btn("ButtonNext", canvasComplete, canvasComplete.OnNextClick);
+        canvasComplete.buttonVideo = Btn("ButtonVideo", canvasComplete, canvasComplete.OnVideoClick).gameObject;
+        canvasComplete.buttonShare = Btn("ButtonShare", canvasComplete, canvasComplete.OnShareClick).gameObject;
+        Btn("ButtonRestart", canvasComplete, canvasComplete.OnRestartClick);
+        Btn("ButtonMenu", canvasComplete, canvasComplete.OnMenuClick);
         canvasComplete.imageScreenshot = Add<RawImage>("ImageScreenshot", p);
         canvasComplete.panels = new[] { (RectTransform)Make("PanelButtons", p, default, typeof(RectTransform)).transform };
         canvasComplete.starImages = Enumerable.Range(1, 3).Select(i => Add<Image>("Star" + i, p)).ToArray();
 
         CanvasRating canvasRating = Canvas<CanvasRating>(true);
         p = Panel(canvasRating);
-        canvasRating.buttonLater = (RectTransform)Make("ButtonRate", p, default, typeof(RectTransform), typeof(Button)).transform;
-        canvasRating.buttonNoThanks = (RectTransform)Make("ButtonNoThanks", p, default, typeof(RectTransform), typeof(Button)).transform;
+        canvasRating.buttonLater = (RectTransform)Btn("ButtonRate", canvasRating, canvasRating.OnRateClick).transform;
+        canvasRating.buttonNoThanks = (RectTransform)Btn("ButtonNoThanks", canvasRating, canvasRating.OnNoThanksClick).transform;
+        Btn("ButtonBack", canvasRating, canvasRating.OnBackClick);
 
         Navigation(CanvasGame.Tag, null, canvasGame, canvasPause, canvasComplete, canvasRating);
     }
@@ -369,5 +418,10 @@ public static class Scenes
         Add<GS_AdMobHelper>("GS_AdMobHelper");
         GS_AdMobHelperExample example = Add<GS_AdMobHelperExample>("GS_AdMobHelperExample");
         example.statusTxt = Label("StatusText", example.transform);
+        Btn("ButtonCache", example.transform, example.CacheInterstitial);
+        Btn("ButtonShow", example.transform, example.ShowInterstitial);
+        Btn("ButtonBanner", example.transform, example.ShowBanner);
+        Btn("ButtonHide", example.transform, example.HideBanner);
+        Btn("ButtonSupport", example.transform, example.Support);
     }
 }

@@ -38,7 +38,7 @@ public class LevelTests : GameTest
         Run("axis Horizontal 1", "wait 2");
         Assert.True(Ball.angularVelocity.z < 0);
         Assert.Equal("001", Text("LabelLevelTime"));
-        Run("axis Horizontal 0", "button Jump", "wait 0.1", "enter Crystal1");
+        Run("axis Horizontal 0", "key Space", "wait 0.1", "enter Crystal1");
         Assert.Equal(1f, Ball.velocity.y);
         Assert.Equal("1 / 3", Text("LabelCrystals"));
     }

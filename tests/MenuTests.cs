@@ -23,7 +23,7 @@ public abstract class UiTest : GameTest
 
 public class MenuTests : UiTest
 {
-    static void Toggle(string name) => Run($"click Button{name} OnToggle", "click CanvasSettings On" + name + "Click");
+    static void Toggle(string name) => Run($"click Button{name} OnToggle");
     static float Volume => Find<InMusicGroup>("MenuMusic").Volume;
 
     [Fact]
@@ -105,8 +105,11 @@ public class MenuTests : UiTest
         Assert.Equal(0.25f, Volume);
         Assert.Equal(new[] { Color.white, Color.black, Color.black }, Enumerable.Range(1, 3).Select(i => Find<Image>("ButtonMusicLevel" + i).color));
         Toggle("Sound");
+        Assert.Equal("Audio: play Click on CanvasSettings volume=1", Engine.Lines.Last());
+        int heard = Engine.Lines.Count;
         Toggle("Graphics");
         Toggle("Graphics");
+        Assert.DoesNotContain(Engine.Lines.Skip(heard), l => l.StartsWith("Audio: "));
         Assert.Equal((1, 0, 2), (GameManager.levelMusic, GameManager.levelSound, GameManager.levelGraphics));
         Run("load Level1", "wait 1");
         Camera camera = Camera.main;
@@ -150,7 +153,7 @@ public class MenuTests : UiTest
     {
         int seen = Engine.Lines.Count;
         Run(command);
-        return Assert.Single(Engine.Lines.Skip(seen).Where(l => l.StartsWith("Open URL: "))).Substring("Open URL: ".Length);
+        return Assert.Single(Engine.Lines.Skip(seen), l => l.StartsWith("Open URL: ")).Substring("Open URL: ".Length);
     }
 
     [Fact]
@@ -292,6 +295,9 @@ public class MenuTests : UiTest
         Run("click CanvasWorlds OnNextClick");
         Assert.Equal("100", Label("LabelRequirement"));
         Assert.False(Active("PanelUnlocked") || On("ButtonStart") || On("ButtonNext"));
+        Run("click CanvasWorlds OnStartClick", "wait 2");
+        Assert.True(Printed("ButtonStart is disabled"));
+        Assert.Equal("Menu", Scene());
         Run("click CanvasWorlds OnPrevClick", "click CanvasWorlds OnStartClick", "wait 1.6");
         Assert.Equal(-2f, GameObject.Find("MenuBall").transform.position.x, 2);
         Assert.Equal("Menu", Scene());

@@ -31,10 +31,12 @@ public class NavigationTests : UiTest
         Run("key Escape", "wait 1");
         Assert.Equal("CanvasMenu", Window());
         Assert.False(Active("CanvasSettings"));
+        Run("click CanvasMenu GoBack");
+        Assert.True(Printed("no active button at or under CanvasMenu runs GoBack"));
         Run("key Escape");
         Assert.Equal("CanvasQuit", Nav.GetCurrentDialog()?.name);
         Run("click CanvasMenu OnSettingsClick");
-        Assert.True(Printed("CanvasMenu takes no input now"));
+        Assert.True(Printed("ButtonSettings takes no input now"));
         Run("click CanvasQuit GoBack", "wait 1", "click CanvasMenu OnAboutClick", "wait 1");
         Assert.False(Nav.IsDialogOpen());
         Assert.Equal("CanvasAbout", Window());

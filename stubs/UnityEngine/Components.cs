@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine's built-in components (namespaces UnityEngine, UnityEngine.UI,
-// UnityEngine.EventSystems, UnityEngine.Audio). Physics is not simulated: Raycast tests enabled,
+// UnityEngine.EventSystems, UnityEngine.Events, UnityEngine.Audio). Physics is not simulated: Raycast tests enabled,
 // non-trigger box colliders as axis-aligned boxes, and the host moves the ball and sends the trigger and
 // collision messages. The renderer draws nothing: textures hold blank pixels that can still be read,
-// written, resized and encoded. Audio, particles, lights, renderers and widgets keep their state only.
+// written, resized and encoded. Sounds are printed; particles, lights, renderers and widgets keep their
+// state only.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -276,10 +277,26 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
+        int lastFrame = -2;
+
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
-        public void Play() { }
+        public AudioClip clip { get; set; }
+        public void PlayOneShot(AudioClip clip, float volumeScale) => Print(clip, volume * volumeScale);
+
+        public void Play()
+        {
+            // Restarted every frame, the clip plays on: it prints once, when it starts.
+            if (Time.frameCount > lastFrame + 1) Print(clip, volume);
+            lastFrame = Time.frameCount;
+        }
+
+        // Printed as InAudio.Play prints a sound.
+        void Print(AudioClip sound, float level)
+        {
+            if (sound != null)
+                Engine.Print("Audio: play " + sound.name + " on " + gameObject.name + " volume=" + level.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        }
     }
 
     public class ParticleSystem : Component
@@ -342,7 +359,10 @@ namespace UnityEngine.UI
         public bool interactable { get; set; } = true;
     }
 
-    public class Button : Selectable { }
+    public class Button : Selectable
+    {
+        public Events.UnityEvent onClick { get; } = new Events.UnityEvent();
+    }
 
     public class GraphicRaycaster : Behaviour { }
 
@@ -381,6 +401,25 @@ namespace UnityEngine.EventSystems
     public interface IPointerClickHandler
     {
         void OnPointerClick(PointerEventData eventData);
+    }
+}
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    /// <summary>A button's listeners, run in the order they were added.</summary>
+    public class UnityEvent
+    {
+        readonly List<UnityAction> listeners = new List<UnityAction>();
+        public IReadOnlyList<UnityAction> Listeners => listeners; // host side: the methods a press runs
+
+        public void AddListener(UnityAction call) => listeners.Add(call);
+
+        public void Invoke()
+        {
+            foreach (UnityAction call in listeners.ToArray()) call();
+        }
     }
 }
 

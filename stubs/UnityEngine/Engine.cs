@@ -77,7 +77,11 @@ namespace UnityEngine
         }
 
         // Host input for the next frame.
-        public static void PressKey(KeyCode key) => Input.nextKeys.Add(key);
+        public static void PressKey(KeyCode key)
+        {
+            Input.nextKeys.Add(key);
+            if (key == KeyCode.Space) PressButton("Jump"); // as Unity's default input settings map it
+        }
         public static void PressButton(string button) => Input.nextButtons.Add(button);
         public static void SetAxis(string axis, float value) => Input.axes[axis] = value;
         public static void SetTouch(Vector2 position) => Input.SetTouch(position);
