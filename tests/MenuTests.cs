@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using ObraNor;
 using UnityEngine;
@@ -148,12 +149,14 @@ public class MenuTests : UiTest
         Assert.Equal(1, Lit());
     }
 
-    /// <summary>Runs the command and returns the one URL it opened.</summary>
-    static string Opened(string command)
+    /// <summary>Presses the button and returns the one URL it opened, which must have the scheme.</summary>
+    static string Opened(string click, string scheme)
     {
         int seen = Engine.Lines.Count;
-        Run(command);
-        return Assert.Single(Engine.Lines.Skip(seen), l => l.StartsWith("Open URL: ")).Substring("Open URL: ".Length);
+        Run("click " + click);
+        string url = Assert.Single(Engine.Lines.Skip(seen), l => l.StartsWith("Open URL: ")).Substring("Open URL: ".Length);
+        Assert.StartsWith(scheme, url);
+        return url;
     }
 
     [Fact]
@@ -163,23 +166,22 @@ public class MenuTests : UiTest
         Run("wait 1");
         Open("OnAboutClick");
         Assert.EndsWith(" v" + GameManager.VersionGame, Label("LabelVersion"));
-        var urls = new[] { ("CanvasAbout OnWebsiteClick", "http://"), ("CanvasAbout OnFacebookClick", "https://"), ("CanvasAbout OnGamesClick", "market://") }
-            .Select(c => (Opened("click " + c.Item1), c.Item2)).ToList();
+        var urls = new List<string> { Opened("CanvasAbout OnWebsiteClick", "http://"), Opened("CanvasAbout OnFacebookClick", "https://"),
+            Opened("CanvasAbout OnGamesClick", "market://") };
         Run("click CanvasAbout GoBack", "wait 1");
         Assert.Equal("4", Label("LabelGifts"));
         Open("OnMoreClick");
-        urls.AddRange(new[] { ("CanvasMore OnPrivacyClick", "http://"), ("CanvasMore OnFeedbackClick", "mailto:"), ("CanvasMore OnFeatureRequestClick", "https://") }
-            .Select(c => (Opened("click " + c.Item1), c.Item2)));
+        string feedback = Opened("CanvasMore OnFeedbackClick", "mailto:");
+        urls.AddRange(new[] { feedback, Opened("CanvasMore OnPrivacyClick", "http://"), Opened("CanvasMore OnFeatureRequestClick", "https://") });
         Run("click CanvasMore GoBack", "wait 1");
         Open("OnGiftsClick");
-        urls.AddRange(new[] { ("CanvasGifts OnRateClick", "market://"), ("CanvasGifts OnTwitterClick", "https://"), ("CanvasGifts OnGooglePlusClick", "https://") }
-            .Select(c => (Opened("click " + c.Item1), c.Item2)));
+        urls.AddRange(new[] { Opened("CanvasGifts OnRateClick", "market://"), Opened("CanvasGifts OnTwitterClick", "https://"),
+            Opened("CanvasGifts OnGooglePlusClick", "https://") });
         Run("click CanvasGifts GoBack", "wait 1");
         Assert.Equal("1", Label("LabelGifts"));
-        urls.Add((Opened("click PromoButton OnClick"), "market://"));
-        Assert.All(urls, u => Assert.StartsWith(u.Item2, u.Item1));
-        Assert.Equal(urls.Count, urls.Select(u => u.Item1).Distinct().Count());
-        Assert.Contains($" v{GameManager.VersionGame} ({Application.platform})", urls[4].Item1.Split("subject=")[1]);
+        urls.Add(Opened("PromoButton OnClick", "market://"));
+        Assert.Equal(urls.Count, urls.Distinct().Count());
+        Assert.Contains($" v{GameManager.VersionGame} ({Application.platform})", feedback.Split("subject=")[1]);
         Assert.All(new[] { StorageManager.KeyRated, StorageManager.KeyFacebookLiked, StorageManager.KeyTwitterFollowed, StorageManager.KeyGooglePlused },
             key => Assert.Equal(1, Stored(key)));
     }
