@@ -265,8 +265,8 @@ public class BallController : MonoBehaviour
             body.angularVelocity *= breakingFactor;
         }
 
-        //Enforced Velocity
-        float velocity = !inAir ? torque * Time.deltaTime : inAirVelocity * Time.deltaTime;
+        //Enforced Velocity, scaled by the physics step that applies it in FixedUpdate
+        float velocity = !inAir ? torque * Time.fixedDeltaTime : inAirVelocity * Time.fixedDeltaTime;
 
         movement.x = horizontal * velocity;
         movement.z = vertical * velocity;

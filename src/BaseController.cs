@@ -70,9 +70,8 @@ public class BaseController : MonoBehaviour
 		float alphaTo = 0.0f;
 		float t = 0.0f;
 		while (t < duration) {
-			// t is not divided by duration, so alpha falls one unit per second. The callers here
-			// pass 1.0.
-			canvasGroup.alpha = Mathf.Lerp (alphaFrom, alphaTo, t);
+			// t is divided by duration, so alpha falls evenly over the whole duration.
+			canvasGroup.alpha = Mathf.Lerp (alphaFrom, alphaTo, t / duration);
 			yield return new WaitForEndOfFrame ();
 
 			t += Time.deltaTime;

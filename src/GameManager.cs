@@ -235,9 +235,8 @@ public class GameManager
         string subject = string.Format("Poly and the Marble Maze v{0} ({1}) feedback", GameManager.VersionGame, Application.platform);
         string body = string.Empty;
 
-        // The subject is passed as is, without URL escaping, so spaces and brackets go into the
-        // mailto link raw.
-        Application.OpenURL(string.Format("mailto:{0}?subject={1}&body={2}", toAddress, subject, body));
+        // The subject is URL escaped, so its spaces and brackets do not break the mailto link.
+        Application.OpenURL(string.Format("mailto:{0}?subject={1}&body={2}", toAddress, System.Uri.EscapeDataString(subject), body));
     }
 
     public static void RequestFeature()

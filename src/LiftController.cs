@@ -219,8 +219,8 @@ public class LiftController : ActivatableObject
                 else
                 {
                     // At the last index the direction flips and the lift heads back one step, so
-                    // the end point is not visited twice in a row.
-                    this.targetIndex--;
+                    // the end point is not visited twice in a row. A single target stays at 0.
+                    this.targetIndex = Mathf.Max(this.targetIndex - 1, 0);
                     this.forward = false;
                 }
             }
@@ -232,7 +232,7 @@ public class LiftController : ActivatableObject
                 }
                 else
                 {
-                    this.targetIndex++;
+                    this.targetIndex = Mathf.Min(this.targetIndex + 1, this.targets.Length - 1);
                     this.forward = true;
                 }
             }

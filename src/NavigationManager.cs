@@ -78,6 +78,12 @@ public class NavigationManager : MonoBehaviour
         // shown again.
         bool pushToStack = (name != null) && (name.Length > 0);
 
+        // An unregistered name, or back with nothing below the current element, changes nothing.
+        if (pushToStack ? !registeredElements.ContainsKey(name) : !CanGoBack())
+        {
+            return;
+        }
+
         try
         {
             NavigationElement currentNavigationElement = null;

@@ -86,6 +86,9 @@ public class WorldController : BaseController
 
     void Update()
     {
+        // Keys wait for the shared scene, which holds the ball, the path and the canvas.
+        if (path == null)
+            return;
 
         if (Input.GetKeyDown(keyLeft))
             PrevLevel();
@@ -121,9 +124,9 @@ public class WorldController : BaseController
     public void SelectLevel(int index)
     {
 
-        // Reselecting the same item or leaving the item range is a no-op, so no sound, button
-        // update or event fires.
-        if (activeItem == index)
+        // Reselecting the same item, leaving the item range or selecting before the shared scene
+        // has loaded is a no-op, so no sound, button update or event fires.
+        if (activeItem == index || path == null)
             return;
 
         if (index < 0 || index >= items.Length)

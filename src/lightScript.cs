@@ -18,7 +18,8 @@ public class lightScript : MonoBehaviour {
 
 		if (Impact)
 		{
-			gameObject.GetComponent<Light>().intensity -= 1 / Time.deltaTime * Sqr * 0.0001f;
+			// Fades Sqr * 0.36 a second, so an intensity of 7 is gone in about 0.4 s at any frame rate.
+			gameObject.GetComponent<Light>().intensity -= Time.deltaTime * Sqr * 0.36f;
 			
 			// The whole GameObject is destroyed, not just the light, once intensity reaches zero.
 			if(gameObject.GetComponent<Light>().intensity <= 0 ){

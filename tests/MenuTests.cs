@@ -181,7 +181,7 @@ public class MenuTests : UiTest
         Assert.Equal("1", Label("LabelGifts"));
         urls.Add(Opened("PromoButton OnClick", "market://"));
         Assert.Equal(urls.Count, urls.Distinct().Count());
-        Assert.Contains($" v{GameManager.VersionGame} ({Application.platform})", feedback.Split("subject=")[1]);
+        Assert.Contains(System.Uri.EscapeDataString($" v{GameManager.VersionGame} ({Application.platform})"), feedback.Split("subject=")[1]);
         Assert.All(new[] { StorageManager.KeyRated, StorageManager.KeyFacebookLiked, StorageManager.KeyTwitterFollowed, StorageManager.KeyGooglePlused },
             key => Assert.Equal(1, Stored(key)));
     }

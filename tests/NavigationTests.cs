@@ -65,6 +65,7 @@ public class NavigationTests : UiTest
         nm.GoBack();
         Assert.Equal("A", nm.GetCurrentWindow().name);
         Assert.False(nm.CanGoBack());
+        nm.GetWindow("A").GoBack();
         Engine.PressKey(KeyCode.Escape);
         Engine.Frame();
         Assert.Equal("A", nm.GetCurrentWindow()?.name);
@@ -129,5 +130,7 @@ public class NavigationTests : UiTest
         Assert.False(On("ButtonPrev"));
         Run("key Escape", "wait 1.1");
         Assert.Equal("Menu", Scene());
+        Run("load World1", "key RightArrow", "wait 1");
+        Assert.Empty(Engine.Errors);
     }
 }

@@ -90,11 +90,11 @@ public class RulesTests : GameTest
         Assert.True(GameObject.Find("Crystal1").transform.Find("Glow").gameObject.activeSelf);
     }
 
-    static LiftController Lift(LiftControlType type, bool autoStart)
+    static LiftController Lift(LiftControlType type, bool autoStart, int targets = 3)
     {
         GameObject go = new GameObject("Lift");
-        for (int i = 0; i < 4; i++) new GameObject("T").transform.SetParent(go.transform, false);
-        for (int i = 1; i < 4; i++) go.transform.GetChild(i).localPosition = new Vector3(i - 1, 0, 0);
+        for (int i = 0; i <= targets; i++) new GameObject("T").transform.SetParent(go.transform, false);
+        for (int i = 1; i <= targets; i++) go.transform.GetChild(i).localPosition = new Vector3(i - 1, 0, 0);
         LiftController lift = go.AddComponent<LiftController>();
         (lift.controlType, lift.autoStart, lift.startDelay, lift.posChangeSpeed) = (type, autoStart, autoStart ? 0 : 0.5f, 60);
         (lift.waitTimeStart, lift.waitTimeBetween, lift.waitTimeEnd) = (0.2f, 0.1f, 0.3f);
@@ -104,7 +104,8 @@ public class RulesTests : GameTest
     [Fact]
     public void Lift_TargetOrdersWaitsAndDelayedStart()
     {
-        LiftController[] lifts = { Lift(LiftControlType.BackAndForth, true), Lift(LiftControlType.Loop, true), Lift(LiftControlType.Loop, false) };
+        LiftController[] lifts = { Lift(LiftControlType.BackAndForth, true), Lift(LiftControlType.Loop, true), Lift(LiftControlType.Loop, false),
+            Lift(LiftControlType.BackAndForth, true, 1) };
         var runs = lifts.Select(_ => new List<(float x, int n)>()).ToArray();
         Engine.Frame();
         lifts[2].Activate();
@@ -112,7 +113,7 @@ public class RulesTests : GameTest
         {
             if (f == 18) lifts[2].Activate();
             Engine.Frame();
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < 4; i++)
             {
                 float x = (float)System.Math.Round(lifts[i].transform.GetChild(0).position.x, 2);
                 if (runs[i].Count > 0 && runs[i][^1].x == x) runs[i][^1] = (x, runs[i][^1].n + 1); else runs[i].Add((x, 1));
@@ -127,6 +128,8 @@ public class RulesTests : GameTest
             Assert.InRange(n, wait + 1, wait + 4);
         }
         Assert.InRange(runs[2][0].n, 45, 52);
+        Assert.Equal((0f, 200), runs[3].Single());
+        Assert.Empty(Engine.Errors);
     }
 
     void Complete(int level)

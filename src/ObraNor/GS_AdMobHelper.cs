@@ -45,12 +45,17 @@ namespace ObraNor
 		}
 
 		/// <summary>
-		/// Reads the Android IDs on every platform.
+		/// Reads the iOS IDs on an iPhone and the Android IDs on every other platform.
 		/// </summary>
 		void SetUpAdIDs ()
 		{
+			if (Application.platform == RuntimePlatform.IPhonePlayer) {
+				bAdID = GSAdMobSettings.GetIOS_BannerAdID ();
+				iAdID = GSAdMobSettings.GetIOS_InterstitialAdID ();
+			} else {
 				bAdID = GSAdMobSettings.GetAndroid_BannerAdID ();
 				iAdID = GSAdMobSettings.GetAndroid_InterstitialAdID ();
+			}
 
 		}
 

@@ -336,6 +336,7 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime => Engine.FrameTime;
+        public static float fixedDeltaTime => Engine.FrameTime; // one physics step a frame here
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
 
