@@ -113,7 +113,7 @@ public class RulesTests : GameTest
         {
             if (f == 18) lifts[2].Activate();
             Engine.Frame();
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < lifts.Length; i++)
             {
                 float x = (float)System.Math.Round(lifts[i].transform.GetChild(0).position.x, 2);
                 if (runs[i].Count > 0 && runs[i][^1].x == x) runs[i][^1] = (x, runs[i][^1].n + 1); else runs[i].Add((x, 1));
