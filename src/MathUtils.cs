@@ -14,12 +14,12 @@ public static class MathUtils
     /// </summary>
     public static Vector2 Rotate(this Vector2 v, float degrees)
     {
-        float cos = Mathf.Sin(degrees * Mathf.Deg2Rad);
-        float sin = Mathf.Cos(degrees * Mathf.Deg2Rad);
+        float sin = Mathf.Sin(degrees * Mathf.Deg2Rad);
+        float cos = Mathf.Cos(degrees * Mathf.Deg2Rad);
         float tx = v.x;
         float ty = v.y;
-        v.x = (sin * tx) - (cos * ty);
-        v.y = (cos * tx) + (sin * ty);
+        v.x = (cos * tx) - (sin * ty);
+        v.y = (sin * tx) + (cos * ty);
         return v;
     }
 }
