@@ -322,7 +322,7 @@ public class BallController : MonoBehaviour
             {
                 Vector3 pos = -body.velocity.normalized * .25f;
                 pos.y = -sphere.bounds.extents.y + .01f;
-                sparkRot.y = 90f + Mathf.Atan2(pos.z, pos.x) * 57.29578f; // convert to degree from radians
+                sparkRot.y = 90f + Mathf.Atan2(pos.z, pos.x) * Mathf.Rad2Deg;
 
                 sparkTransform.position = selfTransform.position + pos;
                 sparkTransform.localEulerAngles = sparkRot;
@@ -672,7 +672,7 @@ public class BallController : MonoBehaviour
         PlayAudio(audioFall);
 
         if (OnFall != null)
-            OnFall(body.position, Mathf.Atan2(body.velocity.z, body.velocity.x) * 57.29578f);//convert to degree from radians
+            OnFall(body.position, Mathf.Atan2(body.velocity.z, body.velocity.x) * Mathf.Rad2Deg);
 
         falling = true;
     }
