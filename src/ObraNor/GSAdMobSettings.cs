@@ -93,10 +93,10 @@ namespace ObraNor
 		}
 
 		//IOS_Interstitial
-		public void SetIOS_InterstitialAdID (string secret)
+		public void SetIOS_InterstitialAdID (string id)
 		{
-			if (!Instance.iOS_InterstitialAdID.Equals (secret)) {
-				Instance.iOS_InterstitialAdID = secret;
+			if (!Instance.iOS_InterstitialAdID.Equals (id)) {
+				Instance.iOS_InterstitialAdID = id;
 				DirtyEditor ();
 			}
 		}
@@ -129,10 +129,10 @@ namespace ObraNor
 		}
 
 		//Android Inter
-		public void SetAndroid_InterstitialAdID (string secret)
+		public void SetAndroid_InterstitialAdID (string id)
 		{
-			if (!Instance.android_InterstitialAdID.Equals (secret)) {
-				Instance.android_InterstitialAdID = secret;
+			if (!Instance.android_InterstitialAdID.Equals (id)) {
+				Instance.android_InterstitialAdID = id;
 				DirtyEditor ();
 			}
 		}

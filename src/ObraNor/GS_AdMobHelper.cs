@@ -72,8 +72,7 @@ namespace ObraNor
 			case CustomAdSize.Custom:
 			
 				// Custom uses AdCustomWidth by AdCustomHeight, 320 by 50 unless changed.
-				AdSize adSizess = new AdSize (AdCustomWidth, AdCustomHeight);
-				return adSizess;
+				return new AdSize (AdCustomWidth, AdCustomHeight);
 				
 			case CustomAdSize.IABBanner:
 				return AdSize.IABBanner;
