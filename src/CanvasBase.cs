@@ -41,7 +41,7 @@ public class CanvasBase : NavigationElement {
         LeanTween.scale(animRoot, Vector3.one, animDurationAppear).setEase(LeanTweenType.easeInQuad).setOnComplete(() => { navigationManager.canGoBack = true; });
 
         // Play appear sfx
-        if (audioAppear != null && GameManager.levelSound > 0 && gameObject.activeSelf) { InAudio.Play(gameObject, audioAppear, GetAudioParamteters()); }
+        if (audioAppear != null && GameManager.levelSound > 0 && gameObject.activeSelf) { InAudio.Play(gameObject, audioAppear, GetAudioParameters()); }
     }
 
     // OnNavigatedFrom is called by the router when leaving this element
@@ -52,22 +52,22 @@ public class CanvasBase : NavigationElement {
         if (animRoot == null) { animRoot = this.transform.GetChild(0).gameObject; }
 
         // Play disappear sfx
-        if (audioDisappear != null && GameManager.levelSound > 0 && gameObject.activeSelf) { InAudio.Play(gameObject, audioDisappear, GetAudioParamteters()); }
+        if (audioDisappear != null && GameManager.levelSound > 0 && gameObject.activeSelf) { InAudio.Play(gameObject, audioDisappear, GetAudioParameters()); }
 
         LeanTween.scale(animRoot, Vector3.zero, animDurationDisappear).setEase(LeanTweenType.easeOutQuad).setOnComplete(() => { gameObject.SetActive(false); });
     }
 
     public void PlayClickSfx() {
         // Play click sfx
-        if (audioClick != null && GameManager.levelSound > 0 && gameObject.activeSelf) { InAudio.Play(gameObject, audioClick, GetAudioParamteters()); }
+        if (audioClick != null && GameManager.levelSound > 0 && gameObject.activeSelf) { InAudio.Play(gameObject, audioClick, GetAudioParameters()); }
     }
 
     public void PlayErrorSfx() {
         // Play error sfx
-        if (audioError != null && GameManager.levelSound > 0 && gameObject.activeSelf) { InAudio.Play(gameObject, audioError, GetAudioParamteters()); }
+        if (audioError != null && GameManager.levelSound > 0 && gameObject.activeSelf) { InAudio.Play(gameObject, audioError, GetAudioParameters()); }
     }
 
-    private AudioParameters GetAudioParamteters()
+    private AudioParameters GetAudioParameters()
     {
         if (audioParameters == null) { audioParameters = new AudioParameters(1, 1, 0, 0, null); }
         audioParameters.Volume = GameManager.volumeSound[GameManager.levelSound];

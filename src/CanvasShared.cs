@@ -5,7 +5,7 @@ public class CanvasShared : CanvasBase
 {
     public Text labelCrystals;
 
-    private int lastBonusCrsytals;
+    private int lastBonusCrystals;
 
     // MONO
 
@@ -18,7 +18,7 @@ public class CanvasShared : CanvasBase
     {
         // Redraws only when bonus crystals change. Other crystal changes show only after the next
         // Start.
-        if (lastBonusCrsytals != GameManager.bonusCrystals)
+        if (lastBonusCrystals != GameManager.bonusCrystals)
         {
             UpdateCrystals(GameManager.GetTotalCrystals(0, GameManager.levelData.Length, true));
         }
@@ -29,6 +29,6 @@ public class CanvasShared : CanvasBase
     private void UpdateCrystals(int crystals)
     {
         labelCrystals.text = Utils.FormatNumber(crystals);
-        lastBonusCrsytals = GameManager.bonusCrystals;
+        lastBonusCrystals = GameManager.bonusCrystals;
     }
 }

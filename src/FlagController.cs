@@ -19,13 +19,13 @@ public class FlagController : MonoBehaviour
 
     private IEnumerator PullFlag()
     {
-        Vector3 positon = this.cloth.localPosition;
+        Vector3 position = this.cloth.localPosition;
         // Stops before t reaches duration, so the last frame sits just short of heightTo and the
         // cloth never snaps to it exactly.
         for (float t = 0f; t < this.duration; t += Time.deltaTime)
         {
-            positon.y = Mathf.Lerp(this.heightFrom, this.heightTo, t / this.duration);
-            this.cloth.localPosition = positon;
+            position.y = Mathf.Lerp(this.heightFrom, this.heightTo, t / this.duration);
+            this.cloth.localPosition = position;
             yield return new WaitForEndOfFrame();
         }
     }

@@ -198,7 +198,7 @@ public class GameController : BaseController
 	{
 		yield return new WaitForSeconds (0.25f);
 		
-		CaptureScrenshot (flagPosition, level, seconds, best, crystals);
+		CaptureScreenshot (flagPosition, level, seconds, best, crystals);
 	}
 
 	private IEnumerator ShowCompletionUI (float delay)
@@ -237,7 +237,7 @@ public class GameController : BaseController
 		return screenshot;
 	}
 
-	private void CaptureScrenshot (Vector3 flagPosition, int level, int seconds, int best, int crystals)
+	private void CaptureScreenshot (Vector3 flagPosition, int level, int seconds, int best, int crystals)
 	{
 		try {
 			int scrWidth = Screen.width;
