@@ -46,7 +46,7 @@ public class ActivatorController : MonoBehaviour
     }
 
     /// <summary>
-    /// Resetss this instance.
+    /// Resets this instance.
     /// </summary>
     public void Reset()
     {

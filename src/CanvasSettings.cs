@@ -23,7 +23,7 @@ public class CanvasSettings : CanvasBase
         buttonGraphics.UpdateUI();
     }
 
-    // HANLDERS
+    // HANDLERS
 
     public void OnMusicClick()
     {
